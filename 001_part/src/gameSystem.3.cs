@@ -936,7 +936,5 @@ public partial class gameSystem
         app.selSubPos = (short) app.scr_hensu[538 + app.scr_hensu[1050 + (int) app.selPos]];
     }
 
-    private short[][] skill_data_tbl;
     private short[] jewel_use_skill;
-    public static bool japan;
 }

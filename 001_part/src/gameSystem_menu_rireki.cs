@@ -352,7 +352,6 @@ public partial class gameSystem {
 		return app.selMax;
 	}
 	
-	static public bool japan;
 	private int[][] gauge_memori_tbl;
 	public float[] layer_zoom;
 	private int[][] rireki_hen_tbl;

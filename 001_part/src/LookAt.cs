@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Turns the effect toward trigger.
+public class LookAt : MonoBehaviour {
+	public Vector3 trigger;
+}

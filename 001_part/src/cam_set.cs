@@ -1,0 +1,8 @@
+using UnityEngine;
+
+// Moves the battle camera from act_ver toward tag_ver.
+public class cam_set : MonoBehaviour {
+	public Vector3 act_ver;
+	public Vector3 tag_ver;
+	public GameObject now_cam_obj;
+}

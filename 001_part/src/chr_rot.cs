@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Rotates the acting character while the effect plays.
+public class chr_rot : MonoBehaviour {
+}

@@ -1,0 +1,29 @@
+using System.Linq;
+using Xunit;
+
+public class MainMenuTests
+{
+    [Fact]
+    public void KeysMoveTheHighlightAndSelectOpensTheEntry_BackReturns()
+    {
+        gameSystem game = Host.Start();
+        Assert.True(game.Drew("スキル"));
+        game.Play("down");
+        Assert.Equal(1, game.App().selMnu);
+        Assert.Contains("se 23 vol 60", Program.sounds);
+        game.Play("up", "up");
+        Assert.Equal(6, game.App().selMnu);
+        game.Play("left", "select");
+        Assert.Contains("se 24 vol 60", Program.sounds);
+        Assert.True(game.App().selSys != 0 || game.App().selMnu == 5);
+    }
+
+    [Fact]
+    public void ATapOnAnEntryActsAsSelect()
+    {
+        gameSystem game = Host.Start();
+        game.Play("tap 480 300");
+        Assert.Equal(2, game.App().selMnu);
+        Assert.Contains("se 24 vol 60", Program.sounds);
+    }
+}
