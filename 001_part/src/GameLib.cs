@@ -7,7 +7,7 @@ public partial class gameSystem
 	/// The game's working state: timers, input bits, menu cursors, the battle slots and the
 	/// script variables (scr_hensu, scr_flg) and settings (sys_save) that the screens read.
 	/// </summary>
-	public class GameLib
+	public partial class GameLib
 	{
 		// タイマー
 		public int sysTim, curTim, curTim2, diaTim, genCnt, vib_time_cnt, menu_act_time;
