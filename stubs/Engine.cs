@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
+        internal static readonly List<GameObject> objects = new List<GameObject>();
 
         internal static void Register(MonoBehaviour b) { behaviours.Add(b); }
 
@@ -46,8 +47,8 @@ namespace UnityEngine
             Time.frameCount++;
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
-                if (!b.enabled || !b.gameObject.activeInHierarchy) continue;
                 Awake(b);
+                if (!b.enabled || !b.gameObject.activeInHierarchy) continue;
                 if (!b.started)
                 {
                     b.started = true;
@@ -71,6 +72,7 @@ namespace UnityEngine
         {
             behaviours.Clear();
             routines.Clear();
+            objects.Clear();
             Resources.assets.Clear();
             Input.Clear();
             Time.time = 0;
@@ -158,8 +160,14 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-        /// <summary>Host side: makes an asset loadable under a path (the build's Resources folder).</summary>
-        public static void Register(string path, Object asset) { assets[path] = asset; }
+        /// <summary>Host side: makes an asset loadable under a path (the build's Resources folder). A
+        /// GameObject becomes a prefab: it leaves the scene, so nothing on it wakes, starts or updates;
+        /// register it before adding its components, whose Awake would otherwise run at once.</summary>
+        public static void Register(string path, Object asset)
+        {
+            if (asset is GameObject go) go.asset = true;
+            assets[path] = asset;
+        }
 
         public static Object Load(string path) { return assets.TryGetValue(path, out Object o) ? o : null; }
         public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }

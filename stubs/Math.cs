@@ -80,7 +80,7 @@ namespace UnityEngine
         static float Deg(float rad)
         {
             float d = MathF.Round(rad * Mathf.Rad2Deg * 1000) / 1000 % 360;
-            return d < 0 ? d + 360 : d;
+            return d < 0 ? d + 360 : d + 0f;	// + 0 turns -0 into 0
         }
 
         public override string ToString()

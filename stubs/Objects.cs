@@ -20,31 +20,36 @@ namespace UnityEngine
 
         public virtual string name { get { return objName; } set { objName = value; } }
 
-        public static Object Instantiate(Object original)
+        public static Object Instantiate(Object original) { return Clone(original, null); }
+
+        /// <summary>The copy stands at position and rotation before its Awake runs, as in Unity.</summary>
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Clone(original, t => { t.position = position; t.rotation = rotation; });
+        }
+
+        static Object Clone(Object original, Action<Transform> place)
         {
             if (original is null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null)
-                return (Object)Copy(original, new Dictionary<object, object>());
+            {
+                var asset = (Object)Activator.CreateInstance(original.GetType(), true);
+                CopyFields(original, asset, original.GetType(), new Dictionary<object, object>());
+                asset.name = original.name + "(Clone)";
+                return asset;
+            }
             var map = new Dictionary<object, object>();
             GameObject copy = CloneTree(src, null, map);
             copy.name = src.name + "(Clone)";
+            place?.Invoke(copy.transform);
             foreach (var pair in map.ToList())
                 if (pair.Key is Component c && !(c is Transform))
                     CopyFields(c, pair.Value, c.GetType(), map);
             foreach (MonoBehaviour b in copy.GetComponentsInChildren<MonoBehaviour>())
                 Engine.Awake(b);
             return original is GameObject ? copy : (Object)map[original];
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Instantiate(original);
-            Transform t = (copy as GameObject)?.transform ?? ((Component)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
@@ -81,29 +86,47 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serialized(f))
-                        f.SetValue(dst, Copy(f.GetValue(src), map));
+                    if (Serialized(f) && Serializable(f.FieldType))
+                        f.SetValue(dst, Copy(f.GetValue(src), f.FieldType, map));
         }
 
-        static object Copy(object value, Dictionary<object, object> map)
+        /// <summary>Whether Unity's serializer keeps a field of this type (others keep the value
+        /// the new object was constructed with).</summary>
+        static bool Serializable(Type t)
         {
-            if (value == null) return null;
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+                || t.GetCustomAttribute<SerializableAttribute>() != null && !t.IsGenericType;
+        }
+
+        /// <summary>A serialized copy: references into the copied hierarchy point at the copies, other
+        /// objects are shared, and null strings, arrays and lists come back empty, as Unity's
+        /// serializer has no null for them.</summary>
+        static object Copy(object value, Type type, Dictionary<object, object> map)
+        {
+            if (value == null)
+            {
+                if (type == typeof(string)) return string.Empty;
+                if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+                if (!type.IsGenericType) return null;
+                value = Activator.CreateInstance(type);
+            }
             if (map.TryGetValue(value, out object mapped)) return mapped;
             Type t = value.GetType();
             if (t.IsPrimitive || t.IsEnum || value is string || value is Object) return value;
             if (value is Array a)
             {
                 Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) copy.SetValue(Copy(a.GetValue(i), map), i);
+                for (int i = 0; i < a.Length; i++) copy.SetValue(Copy(a.GetValue(i), t.GetElementType(), map), i);
                 return copy;
             }
-            if (value is IList list && t.IsGenericType)
+            if (value is IList list)
             {
                 var copy = (IList)Activator.CreateInstance(t);
-                foreach (object o in list) copy.Add(Copy(o, map));
+                foreach (object o in list) copy.Add(Copy(o, t.GetGenericArguments()[0], map));
                 return copy;
             }
-            if (!t.IsValueType && t.GetCustomAttribute<SerializableAttribute>() == null) return null;
             object obj = t.IsValueType ? value : Activator.CreateInstance(t, true);
             CopyFields(value, obj, t, map);
             return obj;
@@ -117,6 +140,8 @@ namespace UnityEngine
         public int layer;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
+        /// <summary>Set by Resources.Register: an asset is not in the scene.</summary>
+        internal bool asset;
 
         public GameObject() : this("New Game Object") { }
 
@@ -124,12 +149,17 @@ namespace UnityEngine
         {
             this.name = name;
             transform = (Transform)Attach(new Transform());
+            Engine.objects.Add(this);
         }
 
+        /// <summary>Active itself and in all its parents, and in the scene (an asset never is).</summary>
         public bool activeInHierarchy
         {
-            get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return activeSelf && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
+
+        /// <summary>The first active object in the scene with this name.</summary>
+        public static GameObject Find(string name) { return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
 
         public void SetActive(bool value) { activeSelf = value; }
 
@@ -225,6 +255,7 @@ namespace UnityEngine
         {
             Vector3 pos = position;
             Quaternion rot = rotation;
+            Vector3 scale = lossyScale;
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
@@ -232,6 +263,8 @@ namespace UnityEngine
             {
                 position = pos;
                 rotation = rot;
+                Vector3 s = newParent == null ? Vector3.one : newParent.lossyScale;
+                localScale = new Vector3(scale.x / s.x, scale.y / s.y, scale.z / s.z);
             }
         }
 
@@ -252,13 +285,19 @@ namespace UnityEngine
             set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
-        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        /// <summary>A point in this object's space to world space: scale, rotate and move by each
+        /// transform up the chain.</summary>
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
+            return parentTransform == null ? v : parentTransform.TransformPoint(v);
+        }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 v = Quaternion.Inverse(rotation) * (p - position);
-            Vector3 s = lossyScale;
-            return new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
+            Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
+            v = Quaternion.Inverse(localRotation) * (v - localPosition);
+            return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
         }
 
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }

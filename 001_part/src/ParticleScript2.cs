@@ -157,7 +157,8 @@ public class ParticleScript2 : MonoBehaviour {
 			                      float vol, string par_name, int mode, bool mo_flg, int cam_layer ) {
 		ResourceRequest request = Resources.LoadAsync( fname );
 		yield return request;
-		GameObject par = Instantiate( request.asset ) as GameObject;
+		// Instantiate throws on a missing asset, so it is called only when there is one.
+		GameObject par = ( request.asset != null ) ? Instantiate( request.asset ) as GameObject : null;
 		// Without motion the effect is silent: volume is forced to 0.
 		if( mo_flg == false ){
 			vol = 0;
@@ -285,6 +286,15 @@ public class ParticleScript2 : MonoBehaviour {
 			// A failed load takes back one effect request count.
 			Glb.Wk.game_system.req_efe_idx--;
 		}
+	}
+
+	/// <summary>
+	/// Starts LoadParticleSync: the effect appears on the given layer once the load is done.
+	/// </summary>
+	public void make_particle2_async( string fname, float  x, float  y, float  z, float  sx, float  sy, float  sz,
+								float  rot_y, float  x_vec, Vector3 tag, Vector3 tag2, Vector3 mvec,
+								float  vol, string par_name, int mode, bool mo_flg, int cam_layer ){
+		StartCoroutine( LoadParticleSync( fname, x, y, z, sx, sy, sz, rot_y, x_vec, tag, tag2, mvec, vol, par_name, mode, mo_flg, cam_layer ) );
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,17 +13,40 @@ public partial class gameSystem
 	public float req_efe_delay;
 	public int req_efe_idx;
 
-	// placeholder until issue 8
+	// 戦闘キャラごとの再生中アニメーション名
+	public string[] btl_animation_name = new string[16];
+
+	// このフレームで音量を上げた効果音
+	readonly HashSet<string> se_vol_req = new HashSet<string>();
+	int se_vol_frame = -1;
+
+	/// <summary>Records that battle character idx now plays the animation name.</summary>
 	public void btl_animation_obj_chg_sub(byte idx, string name)
 	{
+		btl_animation_name[idx] = name;
 	}
 
+	/// <summary>True unless the clip was already raised to its volume in this frame.</summary>
 	public bool isOkSeVol(string clip)
 	{
-		return false;
+		se_vol_frame_chk();
+		return !se_vol_req.Contains(clip);
 	}
 
+	/// <summary>Marks the clip as played at its volume in this frame.</summary>
 	public void requestSeVol(string clip)
 	{
+		se_vol_frame_chk();
+		se_vol_req.Add(clip);
+	}
+
+	// フレームが変わったら記録を消す
+	void se_vol_frame_chk()
+	{
+		if (se_vol_frame != Time.frameCount)
+		{
+			se_vol_frame = Time.frameCount;
+			se_vol_req.Clear();
+		}
 	}
 }
