@@ -55,13 +55,6 @@ public partial class gameSystem
 		icade_button_type = new short[KEY_DIR_SC_UP];
 		skill_tbl_init();
 		rireki_tbl_init();
-		// カメラのレイヤーごとの拡大率（シーンの設定値、どれも等倍）
-		if (layer_zoom == null)
-		{
-			layer_zoom = new float[32];
-			for (int i = 0; i < layer_zoom.Length; i++)
-				layer_zoom[i] = 1f;
-		}
 		GameLib app = gameLibWork;
 		app.sys_save[2] = KEY_DIR_26;
 		app.sys_save[KEY_DIR_12] = 60;
