@@ -679,7 +679,8 @@ public partial class gameSystem
 		"バク転扇印",
 		"ブレードキャヴァリーアタック",
 		"雷撃",
-		"痛恨スキル"
+		"痛恨スキル",
+		"チャージアクセル"
 	};
 	readonly static string[] e_skill_name_tbl={
 	"（空欄）",
@@ -761,7 +762,8 @@ public partial class gameSystem
 		"Bakuten mark",
 		"Blade Cavalry Attack",
 		"Thunderbolt",
-		"Painful skill"
+		"Painful skill",
+		"Charge Accel"
 	};
 	/// <summary>
 	/// Description tables hold two lines per skill, read as skill*2 and skill*2+1.
@@ -846,7 +848,18 @@ public partial class gameSystem
 		newChar("アンチバリア効果のみ"),
 		newChar("ブレカバ攻撃自分の能力ステ系回復&カクヒン変化"),
 		newChar("雷撃攻撃自分の能力ステ系回復&カクヒン変化"),
-		newChar("ダメージ10")
+		newChar("ダメージ10"),
+		// 二行ずつ、技71まで
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" ")
 	};
 	readonly static string[] e_skill_setumei_tbl={
 		newChar("No explanation"),
@@ -928,7 +941,18 @@ public partial class gameSystem
 		newChar("Anti-barrier\n effect only"),
 		newChar("Self-Power Reservation Attack Blade"),
 		newChar("Self-Power Reservation Attack Thunder"),
-		newChar("damage 10")
+		newChar("damage 10"),
+		// two lines each, up to skill 71
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" ")
 
 	};
 	/// <summary>
@@ -941,7 +965,24 @@ public partial class gameSystem
 					4,8,
 					8,3,
 					12,14,
-					14,9999
+					14,9999,
+					18,19,
+					20,42,
+					21,31,
+					13,36,
+					14,44,
+					15,46,
+					22,34,
+					23,38,
+					24,43,
+					25,47,
+					26,32,
+					27,40,
+					28,45,
+					29,35,
+					30,41,
+					16,37,
+					17,39
 	};
 	/// <summary>
 	/// Selects the Japanese tables when true and the English ones otherwise. It is static, so it
