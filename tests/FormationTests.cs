@@ -23,12 +23,13 @@ public class FormationTests
     public void TacticsShowsTheFirstCharacterInState0Or4AndListsItsTactics()
     {
         gameSystem game = Host.Start();
-        int[] players = { 2, 4, 0, -1, -1, -1 };
+        int[] players = { 2, 0, 4, -1, -1, -1 };
         players.CopyTo(game.App().scr_hensu, 269);
         game.Play("down", "select");
         Assert.Equal(1, game.App().show_chr);
         short[] shown = game.App().have_item_list.Take(game.App().have_item_list_max).ToArray();
-        game.Call("use_skill_list_set", game.App(), 4, 4, 3);
+        Assert.NotEmpty(shown);
+        game.Call("use_skill_list_set", game.App(), 4, 0, 3);
         Assert.Equal(game.App().have_item_list.Take(game.App().have_item_list_max), shown);
         game.Play("up");
         Assert.Equal(0, game.App().selMnu);

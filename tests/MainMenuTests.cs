@@ -13,9 +13,14 @@ public class MainMenuTests
         Assert.Contains("se 23 vol 60", Program.sounds);
         game.Play("up", "up");
         Assert.Equal(6, game.App().selMnu);
-        game.Play("left", "select");
+        game.Play("up", "select");
         Assert.Contains("se 24 vol 60", Program.sounds);
-        Assert.True(game.App().selSys != 0 || game.App().selMnu == 5);
+        Assert.Equal(5, game.App().selMnu);
+        Assert.True(game.Drew("デーモンの牙"));
+        game.Play("back", "back", "back");
+        Assert.True(game.Drew("合体魔法"));
+        game.Play("down");
+        Assert.Equal(6, game.App().selMnu);
     }
 
     [Fact]
