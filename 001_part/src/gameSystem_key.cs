@@ -281,6 +281,60 @@ public partial class gameSystem
 		return 1;
 	}
 
+	/// <summary>
+	/// Turns pages one at a time among page_max: a drag, a tap on a page dot (drawn at y, h high),
+	/// left/right or the arrows, wrapping at the ends. Returns nonzero when the input turned a page.
+	/// </summary>
+	int menu_page_turn(GameLib app, int page, int page_max, int y, int h)
+	{
+		int res = menu_flick_chk(app, page, page_max - 1);
+		if (res == 0)
+		{
+			res = page_window_touch_ctrl(app, 480, y, KEY_DIR_14, h, page_max, page);
+			if (res > 0)
+			{
+				if (res - 1 != page)
+				{
+					snd_req_sub(app, KEY_DIR_10, 1);
+					menu_flick_set(app, res - 1, page, 1, 0);
+				}
+				else
+					page_window_touch_init(app);
+			}
+		}
+		else if (res == 2)
+			menu_flick_set(app, 0, page, 1, 1);
+		else if (res == 3)
+			menu_flick_set(app, page_max - 1, page, 1, 1);
+		if (res != 0)
+			return res;
+		bool prev = (app.joyCnt & 0x80) != 0 || (app.joyTrg & _KEY_DIR_SC_UP) != 0;
+		if (!prev && (app.joyCnt & 0x40) == 0 && (app.joyTrg & _KEY_DIR_SC_DN) == 0)
+			return 0;
+		snd_req_sub(app, KEY_DIR_9, 1);
+		if (prev ? page > 0 : page < page_max - 1)
+		{
+			app.menu_pos_add_x = 0;
+			app.menu_pos_spd_x = (short)(prev ? 1 : -1);
+		}
+		else
+			menu_flick_set(app, prev ? page_max - 1 : 0, page, 1, 1);
+		return 1;
+	}
+
+	/// <summary>Runs a page slide started by menu_page_turn; true when it ended, page then being the new one.</summary>
+	bool menu_page_slide(GameLib app, ref short page)
+	{
+		if (menu_flick_ctrl(app, ref page, 1) == 0)
+			return false;
+		if (app.menu_flick_jump_idx >= 0)
+		{
+			page = app.menu_flick_jump_idx;
+			app.menu_flick_jump_idx = -1;
+		}
+		return true;
+	}
+
 	void page_window_touch_init(GameLib app)
 	{
 		tap_on = false;

@@ -52,54 +52,10 @@ public partial class gameSystem
 
 		if (app.sys_menu_pha == KEY_DIR_7)
 		{
-			ret = menu_flick_chk(app, app.menu_csr, app.selEqu - 1);
-			if (ret == 0)
-			{
-				ret = page_window_touch_ctrl(app, 480, 83, KEY_DIR_14, KEY_DIR_22, app.selEqu, app.menu_csr);
-				if (ret > 0)
-				{
-					if (ret - 1 != app.menu_csr)
-					{
-						snd_req_sub(app, KEY_DIR_10, 1);
-						menu_flick_set(app, ret - 1, app.menu_csr, 1, 0);
-					}
-					else
-					{
-						page_window_touch_init(app);
-					}
-				}
-			}
-			else if (ret == 2)
-				menu_flick_set(app, 0, app.menu_csr, 1, 1);
-			else if (ret == 3)
-				menu_flick_set(app, app.selEqu - 1, app.menu_csr, 1, 1);
-
 			// スライド中は選ばない
-			if (ret == 0 && app.menu_pos_spd_x == 0)
+			if (app.menu_pos_spd_x == 0 && menu_page_turn(app, app.menu_csr, app.selEqu, 83, KEY_DIR_22) == 0)
 			{
-				if ((app.joyCnt & 0x80) != 0 || (app.joyTrg & _KEY_DIR_SC_UP) != 0)
-				{
-					snd_req_sub(app, KEY_DIR_9, 1);
-					if (app.menu_csr > 0)
-					{
-						app.menu_pos_add_x = 0;
-						app.menu_pos_spd_x = 1;
-					}
-					else
-						menu_flick_set(app, app.selEqu - 1, app.menu_csr, 1, 1);
-				}
-				else if ((app.joyCnt & 0x40) != 0 || (app.joyTrg & _KEY_DIR_SC_DN) != 0)
-				{
-					snd_req_sub(app, KEY_DIR_9, 1);
-					if (app.menu_csr < app.selEqu - 1)
-					{
-						app.menu_pos_add_x = 0;
-						app.menu_pos_spd_x = -1;
-					}
-					else
-						menu_flick_set(app, 0, app.menu_csr, 1, 1);
-				}
-				else if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
+				if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
 				{
 					snd_req_sub(app, KEY_DIR_10, 1);
 					if (save_item_str[app.menu_csr] != null)
@@ -114,14 +70,7 @@ public partial class gameSystem
 			}
 
 			csr = (short)app.menu_csr;
-			if (menu_flick_ctrl(app, ref csr, 1) != 0)
-			{
-				if (app.menu_flick_jump_idx >= 0)
-				{
-					csr = app.menu_flick_jump_idx;
-					app.menu_flick_jump_idx = -1;
-				}
-			}
+			menu_page_slide(app, ref csr);
 			app.menu_csr = csr;
 		}
 		else if (app.sys_menu_pha == KEY_DIR_8)

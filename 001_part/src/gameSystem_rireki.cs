@@ -35,77 +35,38 @@ public partial class gameSystem
 
 		page_max = (rireki_str_tbl.Length + 4) / 5;
 		rows = Math.Min(5, rireki_str_tbl.Length - app.selGrp * 5);
-		// スライド中はページ送りだけ
-		if (app.menu_pos_spd_x == 0) {
-			res = menu_flick_chk(app, app.selGrp, page_max - 1);
-			if (res == 0) {
-				res = page_window_touch_ctrl(app, 480, KEY_DIR_29, KEY_DIR_14, 36, page_max, app.selGrp);
-				if (res > 0) {
-					if (res - 1 != app.selGrp) {
-						snd_req_sub(app, KEY_DIR_10, 1);
-						menu_flick_set(app, res - 1, app.selGrp, 1, 0);
-					} else {
-						page_window_touch_init(app);
-					}
-				}
-			} else if (res == 2) {
-				menu_flick_set(app, 0, app.selGrp, 1, 1);
-			} else if (res == 3) {
-				menu_flick_set(app, page_max - 1, app.selGrp, 1, 1);
+		// スライド中はページ送りだけ。矢印は履歴の行に重なるので先に見る
+		if (app.menu_pos_spd_x == 0 && menu_page_turn(app, app.selGrp, page_max, KEY_DIR_29, 36) == 0) {
+			rec = -1;
+			if ((app.joyTrg & (0x1FL << KEY_DIR_2)) != 0) {
+				// 履歴をタップ：選んで受け取る
+				app.selOpt = get_sc_key_idx(app.joyTrg & (0x1FL << KEY_DIR_2)) - 2;
+				rec = app.selGrp * 5 + app.selOpt;
+			} else if ((app.joyCnt & 9) != 0) {
+				sel_ctrl_init(app, 0, app.selOpt, rows);
+				app.selOpt = sel_ctrl(app);
+			} else if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
+				rec = app.selGrp * 5 + app.selOpt;
 			}
-			if (res == 0) {
-				rec = -1;
-				// 矢印は履歴の行に重なるので先に見る
-				if ((app.joyCnt & 0x80) != 0 || (app.joyTrg & _KEY_DIR_SC_UP) != 0) {
-					snd_req_sub(app, KEY_DIR_9, 1);
-					if (app.selGrp > 0) {
-						app.menu_pos_add_x = 0;
-						app.menu_pos_spd_x = 1;
+			// 到達した次の段の報酬を受け取る（到達していなければ何もしない）
+			if (rec >= 0) {
+				got = app.scr_hensu[4243 + rec];
+				if (got < 3 && got < quest_clear_dankai_get(app, rec, rireki_hen_dat_get(app, rec))) {
+					res = trophy_housyuu_tbl[rec * 3 + got];
+					app.scr_hensu[4243 + rec]++;
+					app.scr_hensu[RIREKI_ITEM_IDX + res]++;
+					snd_req_sub(app, KEY_DIR_10, 1);
+					if (japan) {
+						dialog(app, item_nam_tbl[res] + "を手に入れた！");
 					} else {
-						menu_flick_set(app, page_max - 1, app.selGrp, 1, 1);
-					}
-				} else if ((app.joyCnt & 0x40) != 0 || (app.joyTrg & _KEY_DIR_SC_DN) != 0) {
-					snd_req_sub(app, KEY_DIR_9, 1);
-					if (app.selGrp < page_max - 1) {
-						app.menu_pos_add_x = 0;
-						app.menu_pos_spd_x = -1;
-					} else {
-						menu_flick_set(app, 0, app.selGrp, 1, 1);
-					}
-				} else if ((app.joyTrg & (0x1FL << KEY_DIR_2)) != 0) {
-					// 履歴をタップ：選んで受け取る
-					app.selOpt = get_sc_key_idx(app.joyTrg & (0x1FL << KEY_DIR_2)) - 2;
-					rec = app.selGrp * 5 + app.selOpt;
-				} else if ((app.joyCnt & 9) != 0) {
-					sel_ctrl_init(app, 0, app.selOpt, rows);
-					app.selOpt = sel_ctrl(app);
-				} else if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
-					rec = app.selGrp * 5 + app.selOpt;
-				}
-				// 到達した次の段の報酬を受け取る（到達していなければ何もしない）
-				if (rec >= 0) {
-					got = app.scr_hensu[4243 + rec];
-					if (got < 3 && got < quest_clear_dankai_get(app, rec, rireki_hen_dat_get(app, rec))) {
-						res = trophy_housyuu_tbl[rec * 3 + got];
-						app.scr_hensu[4243 + rec]++;
-						app.scr_hensu[RIREKI_ITEM_IDX + res]++;
-						snd_req_sub(app, KEY_DIR_10, 1);
-						if (japan) {
-							dialog(app, item_nam_tbl[res] + "を手に入れた！");
-						} else {
-							dialog(app, "Received " + e_item_nam_tbl[res] + "!");
-						}
+						dialog(app, "Received " + e_item_nam_tbl[res] + "!");
 					}
 				}
 			}
 		}
 		// スライドが終わったら新しいページへ
 		sta = app.selGrp;
-		if (menu_flick_ctrl(app, ref sta, 1) != 0) {
-			if (app.menu_flick_jump_idx >= 0) {
-				sta = app.menu_flick_jump_idx;
-				app.menu_flick_jump_idx = -1;
-			}
+		if (menu_page_slide(app, ref sta)) {
 			app.selGrp = (sbyte)sta;
 			rows = Math.Min(5, rireki_str_tbl.Length - app.selGrp * 5);
 			if (app.selOpt >= rows) {
