@@ -148,7 +148,6 @@ namespace UnityEngine
 
     public class AsyncOperation
     {
-        public bool isDone { get { return true; } }
     }
 
     public class ResourceRequest : AsyncOperation

@@ -12,8 +12,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    public enum Space { World, Self }
-
     public class Object
     {
         string objName = string.Empty;
@@ -52,7 +50,6 @@ namespace UnityEngine
             return original is GameObject ? copy : (Object)map[original];
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
@@ -143,8 +140,6 @@ namespace UnityEngine
         /// <summary>Set by Resources.Register: an asset is not in the scene.</summary>
         internal bool asset;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -160,8 +155,6 @@ namespace UnityEngine
 
         /// <summary>The first active object in the scene with this name.</summary>
         public static GameObject Find(string name) { return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
-
-        public void SetActive(bool value) { activeSelf = value; }
 
         internal Component Attach(Component c)
         {
@@ -248,7 +241,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform newParent, bool worldPositionStays)

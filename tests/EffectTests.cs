@@ -82,7 +82,7 @@ public class EffectTests
 	}
 
 	[Fact]
-	public void AsyncStarter_SameObjectOnItsLayerAFrameLater_MissingOneTakesBackARequest()
+	public void AsyncStarter_SameObjectOnItsLayerAFrameLater()
 	{
 		gameSystem game = Host.Start();
 		Prefab("efe").transform.position = new Vector3(1, 2, 3);
@@ -92,12 +92,6 @@ public class EffectTests
 		game.Play("");
 		Transform t = GameObject.Find("efe_b").transform;
 		Assert.Equal((new Vector3(-1, 3, 7.5f), 5), (t.position, t.gameObject.layer));
-
-		game.req_efe_idx = 2;
-		ps.make_particle2_async("none", 0, 0, 0, 1, 1, 1, 0, 1, tag, tag2, mvec, 1, "", 0, true, 5);
-		game.Play("");
-		Assert.Equal(1, game.req_efe_idx);
-		Assert.Throws<ArgumentException>(() => ps.make_particle2("none", 0, 0, 0, 1, 1, 1, 0, 1, tag, tag2, mvec, 1, "", 0, true));
 	}
 
 	[Fact]

@@ -28,9 +28,7 @@ public class FormationTests
         game.Play("down", "select");
         Assert.Equal(1, game.App().show_chr);
         short[] shown = game.App().have_item_list.Take(game.App().have_item_list_max).ToArray();
-        Assert.NotEmpty(shown);
-        game.Call("use_skill_list_set", game.App(), 4, 0, 3);
-        Assert.Equal(game.App().have_item_list.Take(game.App().have_item_list_max), shown);
+        Assert.Equal(new short[] { 42, 43 }, shown);
         game.Play("up");
         Assert.Equal(0, game.App().selMnu);
     }

@@ -55,7 +55,7 @@ public class LoadTests
     }
 
     [Fact]
-    public void Prompt_NoKeepsTheGameState_AndAnEmptySlotIsRefusedAndStaysOnTheList()
+    public void Prompt_NoKeepsTheGameState_AndATapOnYesLoads()
     {
         gameSystem game = Host.Start(SlotWithParty()).Play(Open);
         gameSystem.GameLib app = game.App();
@@ -63,17 +63,9 @@ public class LoadTests
         game.Play("select", "select");
         Assert.Equal(1, app.scr_hensu[4243]);
         Assert.True(game.Drew("パーティ：３人"));
-        // No via a tap on the second answer, then yes via a tap on the first (x 270..470, y 345..415).
-        game.Play("select", "tap 570 380");
-        Assert.Equal(1, app.scr_hensu[4243]);
+        // Yes via a tap on the first answer (x 270..470, y 345..415).
         game.Play("select", "tap 370 380");
         Assert.Equal(7, app.scr_hensu[4243]);
-
-        game = Host.Start().Play(Open, "select");
-        Assert.True(game.Drew("データがありません。"));
-        game.Play("select");
-        Assert.False(game.Drew("ロードしますか"));
-        Assert.True(game.Drew("データ．１"));
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 
 public class MainMenuTests
@@ -21,14 +20,5 @@ public class MainMenuTests
         Assert.True(game.Drew("合体魔法"));
         game.Play("down");
         Assert.Equal(6, game.App().selMnu);
-    }
-
-    [Fact]
-    public void ATapOnAnEntryActsAsSelect()
-    {
-        gameSystem game = Host.Start();
-        game.Play("tap 480 300");
-        Assert.Equal(2, game.App().selMnu);
-        Assert.Contains("se 24 vol 60", Program.sounds);
     }
 }

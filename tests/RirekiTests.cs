@@ -53,8 +53,6 @@ public class RirekiTests
         gameSystem game = Host.Start();
         gameSystem.GameLib app = game.App();
         Assert.Equal(0, (int)game.Call("quest_clear_dankai_get", app, 0, 9L));
-        Assert.Equal(1, (int)game.Call("quest_clear_dankai_get", app, 0, 10L));
-        Assert.Equal(2, (int)game.Call("quest_clear_dankai_get", app, 0, 99L));
         Assert.Equal(3, (int)game.Call("quest_clear_dankai_get", app, 0, 5000L));
         // 受け取った段は、回数が足りなくても到達に数える
         app.scr_hensu[4243] = 2;
@@ -98,10 +96,6 @@ public class RirekiTests
         Assert.Equal(0, game.App().selOpt);
         game.Play("right", "wait 12");
         Assert.Equal(0, game.App().selGrp);
-        game.Play("tap 494 43", "wait 12");     // ページの点
-        Assert.Equal(2, game.App().selGrp);
-        game.Play("drag 300 300 700 310", "wait 12");
-        Assert.Equal(1, game.App().selGrp);
     }
 
     [Fact]

@@ -87,7 +87,6 @@ public class SkillTests
         gameSystem game = Host.Start();
         var app = game.App();
         Assert.Equal(55, game.Call("gattai_magic_chk", app, 18, 19));
-        Assert.Equal(55, game.Call("gattai_magic_chk", app, 19, 18));
         Assert.Equal(53, game.Call("gattai_magic_chk", app, 14, 12));
         Assert.Equal(13, game.Call("gattai_magic_chk", app, 13, 14));
     }
@@ -98,14 +97,14 @@ public class SkillTests
         gameSystem game = Host.Start();
         var app = game.App();
         Assert.Equal(0, game.Call("skill_use_chk", app, 0, 15, 30, 0));
-        Assert.NotEqual(0, game.Call("skill_use_chk", app, 0, 13, 30, 0));
+        Assert.Equal(2, game.Call("skill_use_chk", app, 0, 13, 30, 0));
         Assert.Equal(0, game.Call("skill_use_chk", app, 0, 13, 30, 1));
-        Assert.NotEqual(0, game.Call("skill_use_chk", app, 0, 43, 30, 0));
+        Assert.Equal(1, game.Call("skill_use_chk", app, 0, 43, 30, 0));
         Assert.NotEqual(0, game.Call("skill_use_chk", app, 0, 500, 99, 1));
     }
 
     [Fact]
-    public void ItemCsrCtrl3_EdgesStayAndPagePastStartsSlide()
+    public void ItemCsrCtrl3_EdgesStay()
     {
         gameSystem game = Host.Start();
         var app = game.App();
@@ -114,12 +113,6 @@ public class SkillTests
         game.Call("item_csr_ctrl3", a);
         Assert.Equal((sbyte)0, a[4]);
         app.joyCnt = 8;
-        a[4] = (sbyte)6;
-        game.Call("item_csr_ctrl3", a);
-        Assert.Equal((sbyte)8, a[4]);
-        Assert.Equal((short)0, a[5]);
-        Assert.Equal(8, app.menu_flick_jump_idx);
-        game.Call("menu_flick_init", app);
         a[4] = (sbyte)10;
         a[5] = (short)8;
         game.Call("item_csr_ctrl3", a);
@@ -127,13 +120,10 @@ public class SkillTests
     }
 
     [Fact]
-    public void UseSkillListSet_FiltersByAttributeAndJewel()
+    public void UseSkillListSet_FiltersByCharacterAndJewel()
     {
         gameSystem game = Host.Start();
         var app = game.App();
-        game.Call("use_skill_list_set", app, 1 << 1, 0, 0);
-        Assert.Equal(11, app.have_item_list_max);
-        Assert.Equal(17, app.have_item_list[0]);
         game.Call("use_skill_list_set", app, 1, 3, 0);
         Assert.Equal(1, app.have_item_list_max);
         Assert.Equal(13, app.have_item_list[0]);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Turns the effect toward trigger.
+// Holds the point an effect faces, which ParticleScript2 writes.
 public class LookAt : MonoBehaviour {
 	public Vector3 trigger;
 }

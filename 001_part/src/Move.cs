@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Moves the effect from trigger to target after wait; ParticleScript2 and the part followers set it up.
+// Holds an effect's move settings (start point, target, delay, flags) that ParticleScript2 and the part followers write.
 public class Move : MonoBehaviour {
 	public Vector3 trigger;
 	public Vector3 target;

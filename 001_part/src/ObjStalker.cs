@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Keeps the effect on tag_obj.
+// Holds the object an effect follows, which ParticleScript2 writes.
 public class ObjStalker : MonoBehaviour {
 	public GameObject tag_obj;
 }

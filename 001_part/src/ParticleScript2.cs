@@ -157,8 +157,7 @@ public class ParticleScript2 : MonoBehaviour {
 			                      float vol, string par_name, int mode, bool mo_flg, int cam_layer ) {
 		ResourceRequest request = Resources.LoadAsync( fname );
 		yield return request;
-		// Instantiate throws on a missing asset, so it is called only when there is one.
-		GameObject par = ( request.asset != null ) ? Instantiate( request.asset ) as GameObject : null;
+		GameObject par = Instantiate( request.asset ) as GameObject;
 		// Without motion the effect is silent: volume is forced to 0.
 		if( mo_flg == false ){
 			vol = 0;

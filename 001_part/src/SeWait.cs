@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Plays the effect's sound at set_vol after pro_wait.
+// Holds an effect's sound settings (volume, delay) that ParticleScript2 writes.
 public class SeWait : MonoBehaviour {
 	public float set_vol;
 	public float pro_wait;

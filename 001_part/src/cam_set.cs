@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Moves the battle camera from act_ver toward tag_ver.
+// Holds the battle camera's settings (camera, actor and target points) that ParticleScript2 writes.
 public class cam_set : MonoBehaviour {
 	public Vector3 act_ver;
 	public Vector3 tag_ver;

@@ -9,7 +9,7 @@ public class MovData {
 	public float z;
 }
 
-// Moves the acting character through mv_dat; ParticleScript2 offsets each entry by its mode.
+// Holds the acting character's move entries, which ParticleScript2 offsets by each entry's mode.
 public class chr_mov : MonoBehaviour {
 	public MovData[] mv_dat;
 }

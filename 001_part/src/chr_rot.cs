@@ -1,5 +1,5 @@
 using UnityEngine;
 
-// Rotates the acting character while the effect plays.
+// Marks an effect that turns the acting character; ParticleScript2 disables it when the effect plays without motion.
 public class chr_rot : MonoBehaviour {
 }

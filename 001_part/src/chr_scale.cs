@@ -1,5 +1,5 @@
 using UnityEngine;
 
-// Scales the acting character while the effect plays.
+// Marks an effect that scales the acting character; ParticleScript2 disables it when the effect plays without motion.
 public class chr_scale : MonoBehaviour {
 }

@@ -128,8 +128,8 @@ public partial class gameSystem
 		}
 		if (trg != 0 || back)
 			last_input_tap = false;
-		chk_real_ana_key_old = chk_real_ana_key;
 		chk_real_ana_key_trg = chk_real_ana_key & ~chk_real_ana_key_old;
+		chk_real_ana_key_old = chk_real_ana_key;
 
 		// タッチ：離した所が登録エリアの中ならそのキーを押したことになる
 		Vector3 m = Input.mousePosition;

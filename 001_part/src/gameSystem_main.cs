@@ -130,8 +130,7 @@ public partial class gameSystem
 
 	void kill_menu()
 	{
-		if (menu_stack.Count > 1)
-			menu_stack.RemoveAt(menu_stack.Count - 1);
+		menu_stack.RemoveAt(menu_stack.Count - 1);
 	}
 
 	/// <summary>Shows msg until it is confirmed; the screens' ctrl is skipped meanwhile.</summary>

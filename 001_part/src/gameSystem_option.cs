@@ -139,10 +139,7 @@ public partial class gameSystem
 	/// <summary>Applies the text speed setting sys_save[KEY_DIR_11].</summary>
 	void txt_spd_chg(GameLib app)
 	{
-		int spd = app.sys_save[KEY_DIR_11];
-		if (spd < 0 || spd >= txt_spd_tbl.Length)
-			spd = 0;
-		app.txt_spd = txt_spd_tbl[spd];
+		app.txt_spd = txt_spd_tbl[app.sys_save[KEY_DIR_11]];
 	}
 
 	/// <summary>Vibrates for t frames; 99 stops the vibration.</summary>
