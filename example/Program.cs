@@ -36,8 +36,8 @@ public static class Program
     }
 
     /// <summary>Feeds one input line: a key or "pad A" (pressed for a frame, released in the next),
-    /// "hold KEY N" (held N frames), "tap X Y", "drag X1 Y1 X2 Y2" (pressed at one point, released
-    /// at the other in the next frame), "wait N" (N idle frames) or nothing (one idle frame).</summary>
+    /// "hold KEY N" (held N frames), "tap X Y", "drag X1 Y1 X2 Y2" (pressed at one point, moved to
+    /// the other for a frame, released there), "wait N" (N idle frames) or nothing (one idle frame).</summary>
     public static void Play(gameSystem game, string line)
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -67,11 +67,17 @@ public static class Program
         }
     }
 
-    /// <summary>Presses at one screen point (top-left origin) and releases at another.</summary>
+    /// <summary>Presses at one screen point (top-left origin) and releases at another; a drag
+    /// moves the held pointer there for a frame first.</summary>
     static void Touch(gameSystem game, int[] from, int[] to)
     {
         Input.SetMouse(new Vector3(from[0], 640 - from[1], 0), true);
         Frame(game);
+        if (from[0] != to[0] || from[1] != to[1])
+        {
+            Input.SetMouse(new Vector3(to[0], 640 - to[1], 0), true);
+            Frame(game);
+        }
         Input.SetMouse(new Vector3(to[0], 640 - to[1], 0), false);
         Frame(game);
     }

@@ -132,9 +132,20 @@ public class OptionTests
         Assert.Equal(0, app.selOptSta);
         game.Play("tap 494 127", "wait 12");
         Assert.Equal(4, app.selOptSta);
-        game.Play("drag 300 400 800 400", "wait 12");
+        game.Play("drag 300 560 800 560", "wait 12");
         Assert.Equal(0, app.selOptSta);
-        game.Play("drag 800 400 300 400", "wait 12");
+        game.Play("drag 800 560 300 560", "wait 12");
         Assert.Equal(4, app.selOptSta);
+    }
+
+    [Fact]
+    public void ADragAlongAVolumeBar_SetsItFromTheEndPoint_TurnsNoPage_AndIsSavedOnLeaving()
+    {
+        gameSystem game = Host.Start().Play(Open, "right", "wait 12", "down");
+        game.Play("drag 560 300 760 300", "wait 12");
+        Assert.Equal(4, game.App().selOptSta);
+        Assert.Equal(79, game.App().sys_save[2]);
+        game.Play("back");
+        Assert.Equal(79, SavedSlot(2));
     }
 }

@@ -27,7 +27,7 @@ public partial class gameSystem
 		public int id, x, y, w, h;
 	}
 	readonly List<SYS_KEY> sys_key_list = new List<SYS_KEY>();
-	bool tap_on, drag_on, last_input_tap;
+	bool tap_on, drag_on, drag_gage, last_input_tap;
 	int tap_x, tap_y, drag_sx, drag_sy, touch_x, touch_y, flick_dir;
 
 	static gameSystem()
@@ -142,6 +142,8 @@ public partial class gameSystem
 			drag_on = true;
 			drag_sx = touch_x;
 			drag_sy = touch_y;
+			// 音量ゲージから始めたドラッグはページをめくらない
+			drag_gage = (sys_key_hit(touch_x, touch_y) & (_KEY_DIR_ANA_ALL2 | _KEY_DIR_ANA_ALL3)) != 0;
 		}
 		if (Input.GetMouseButton(0))
 			held |= sys_key_hit(touch_x, touch_y);
@@ -149,7 +151,7 @@ public partial class gameSystem
 		{
 			drag_on = false;
 			int dx = touch_x - drag_sx, dy = touch_y - drag_sy;
-			if (Math.Abs(dx) >= 100 && Math.Abs(dx) > Math.Abs(dy))
+			if (!drag_gage && Math.Abs(dx) >= 100 && Math.Abs(dx) > Math.Abs(dy))
 				flick_dir = dx > 0 ? 1 : -1;
 			else if (Math.Abs(dx) < 20 && Math.Abs(dy) < 20)
 			{
