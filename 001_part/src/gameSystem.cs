@@ -504,9 +504,9 @@ public partial class gameSystem
 					// indexes a pair in gattai_magic_ptn_tbl. Example: v = -KEY_DIR_SHARP-1 gives
 					// index 2, the pair (1,2).
 					if( japan )
-						drawString_sub( app , skill_name_tbl[gattai_magic_ptn_tbl[(app.have_item_list[app.itemIdx]+KEY_DIR_SHARP)*-2]]+"ｘ"+skill_name_tbl[gattai_magic_ptn_tbl[(app.have_item_list[app.itemIdx]+KEY_DIR_SHARP)*-2+1]] ,  480 , 127 , 9 );
+						drawString_sub( app , gattai_magic_name( skill_name_tbl , (app.have_item_list[app.itemIdx]+KEY_DIR_SHARP)*-2 ) ,  480 , 127 , 9 );
 					else
-						drawString_sub( app , e_skill_name_tbl[gattai_magic_ptn_tbl[(app.have_item_list[app.itemIdx]+KEY_DIR_SHARP)*-2]]+"ｘ"+e_skill_name_tbl[gattai_magic_ptn_tbl[(app.have_item_list[app.itemIdx]+KEY_DIR_SHARP)*-2+1]] ,  480 , 127 , 9 );
+						drawString_sub( app , gattai_magic_name( e_skill_name_tbl , (app.have_item_list[app.itemIdx]+KEY_DIR_SHARP)*-2 ) ,  480 , 127 , 9 );
 				}
 			}
 		}
@@ -680,7 +680,13 @@ public partial class gameSystem
 		"ブレードキャヴァリーアタック",
 		"雷撃",
 		"痛恨スキル",
-		"チャージアクセル"
+		"チャージアクセル",
+		// 技146まで
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ",
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ",
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ",
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ",
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " "
 	};
 	readonly static string[] e_skill_name_tbl={
 	"（空欄）",
@@ -763,7 +769,13 @@ public partial class gameSystem
 		"Blade Cavalry Attack",
 		"Thunderbolt",
 		"Painful skill",
-		"Charge Accel"
+		"Charge Accel",
+		// up to skill 146
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ",
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ",
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ",
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ",
+		" ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " ", " "
 	};
 	/// <summary>
 	/// Description tables hold two lines per skill, read as skill*2 and skill*2+1.
@@ -849,7 +861,7 @@ public partial class gameSystem
 		newChar("ブレカバ攻撃自分の能力ステ系回復&カクヒン変化"),
 		newChar("雷撃攻撃自分の能力ステ系回復&カクヒン変化"),
 		newChar("ダメージ10"),
-		// 二行ずつ、技71まで
+		// 二行ずつ、技146まで
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
@@ -859,7 +871,26 @@ public partial class gameSystem
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
-		newChar(" ")
+		newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" ")
 	};
 	readonly static string[] e_skill_setumei_tbl={
 		newChar("No explanation"),
@@ -942,7 +973,7 @@ public partial class gameSystem
 		newChar("Self-Power Reservation Attack Blade"),
 		newChar("Self-Power Reservation Attack Thunder"),
 		newChar("damage 10"),
-		// two lines each, up to skill 71
+		// two lines each, up to skill 146
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
@@ -952,7 +983,26 @@ public partial class gameSystem
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
 		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
-		newChar(" ")
+		newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "),
+		newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" "), newChar(" ")
 
 	};
 	/// <summary>

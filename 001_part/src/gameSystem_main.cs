@@ -103,7 +103,13 @@ public partial class gameSystem
 		else if (back)
 			top.ret(app);
 		else
+		{
+			int flg = app.mnuFlg;
 			top.ctrl(app);
+			// メニューが始めた技の対象選択（mnuFlg 0x2000）はそのメニューの上で動く
+			if ((app.mnuFlg & ~flg & 0x2000) != 0)
+				menu_item_use_init(app);
+		}
 		sys_key_clear();
 		if (menu_stack.Count > 0)
 			menu_stack[menu_stack.Count - 1].draw(app);
