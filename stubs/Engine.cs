@@ -146,11 +146,7 @@ namespace UnityEngine
         static bool Up(string name) { return !held.Contains(name) && last.Contains(name); }
     }
 
-    public class AsyncOperation
-    {
-    }
-
-    public class ResourceRequest : AsyncOperation
+    public class ResourceRequest
     {
         public Object asset { get; internal set; }
     }

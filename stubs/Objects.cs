@@ -58,7 +58,6 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map)
         {
             var go = new GameObject(src.name) { layer = src.layer };
-            go.activeSelf = src.activeSelf;
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.SetParent(parent, false);
@@ -135,7 +134,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
 
         public int layer;
-        public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
         /// <summary>Set by Resources.Register: an asset is not in the scene.</summary>
         internal bool asset;
@@ -147,10 +145,10 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        /// <summary>Active itself and in all its parents, and in the scene (an asset never is).</summary>
+        /// <summary>In the scene: neither it nor any parent is an asset.</summary>
         public bool activeInHierarchy
         {
-            get { return activeSelf && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         /// <summary>The first active object in the scene with this name.</summary>
@@ -177,7 +175,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 
-        /// <summary>This object and its active descendants, depth first, as Unity lists them.</summary>
+        /// <summary>This object and its descendants, depth first, as Unity lists them.</summary>
         public T[] GetComponentsInChildren<T>()
         {
             var found = new List<T>();
@@ -187,7 +185,6 @@ namespace UnityEngine
 
         static void Collect<T>(Transform t, List<T> found)
         {
-            if (!t.gameObject.activeSelf) return;
             found.AddRange(t.gameObject.components.OfType<T>());
             foreach (Transform child in t.children) Collect(child, found);
         }
