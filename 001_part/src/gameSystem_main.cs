@@ -170,13 +170,9 @@ public partial class gameSystem
 			app.selMnu = (sbyte)main_menu_csr;
 			sel_ctrl_init(app, 0, main_menu_csr, main_menu_str_tbl.Length);
 		}
-		bool tap = (app.joyTrg & (0x7FL << 14)) != 0;
-		if (tap)
-		{
-			app.selNum = get_sc_key_idx(app.joyTrg & (0x7FL << 14));
-		}
-		app.selMnu = (sbyte)(main_menu_csr = sel_ctrl(app));
-		if (!tap && (app.joyTrg & _KEY_DIR_SELECT) == 0)
+		bool chosen = sel_ctrl_choose(app, 0x7FL << 14);
+		app.selMnu = (sbyte)(main_menu_csr = app.selNum);
+		if (!chosen)
 			return;
 		snd_req_sub(app, KEY_DIR_10, 1);
 		switch (main_menu_csr)
@@ -276,6 +272,19 @@ public partial class gameSystem
 		app.selNum = num;
 		snd_req_sub(app, KEY_DIR_9, 1);
 		return app.selNum;
+	}
+
+	/// <summary>
+	/// sel_ctrl, or a tap on one of the touch keys in mask (entry n is key 14+n) moves selNum there;
+	/// true when select or that tap chose the entry.
+	/// </summary>
+	bool sel_ctrl_choose(GameLib app, long mask)
+	{
+		bool tap = (app.joyTrg & mask) != 0;
+		if (tap)
+			app.selNum = get_sc_key_idx(app.joyTrg & mask);
+		sel_ctrl(app);
+		return tap || (app.joyTrg & _KEY_DIR_SELECT) != 0;
 	}
 
 	//---- サウンド
