@@ -34,6 +34,11 @@ public class SkillTests
         game.Play("back");
         Assert.True(game.Drew("合体魔法"));
         Assert.Equal(5, app.selMnu);
+        // A member with no skills: one group, an empty list; select keeps the member selector.
+        app.scr_hensu[1050] = 4;
+        game.Play(Entry5, "up", "select");
+        Assert.Equal(2, app.selSys);
+        Assert.Equal(0, app.itemIdx);
     }
 
     [Fact]

@@ -157,7 +157,7 @@ public class ParticleScript2 : MonoBehaviour {
 			                      float vol, string par_name, int mode, bool mo_flg, int cam_layer ) {
 		ResourceRequest request = Resources.LoadAsync( fname );
 		yield return request;
-		GameObject par = Instantiate( request.asset ) as GameObject;
+		GameObject par = ( request.asset != null ) ? Instantiate( request.asset ) as GameObject : null;
 		// Without motion the effect is silent: volume is forced to 0.
 		if( mo_flg == false ){
 			vol = 0;
@@ -303,8 +303,8 @@ public class ParticleScript2 : MonoBehaviour {
 								float  rot_y, float  x_vec, Vector3 tag, Vector3 tag2, Vector3 mvec,
 								float  vol, string par_name, int mode, bool mo_flg ){
 
-		// The cast runs before the null check, so a missing resource fails here.
-		GameObject par = (GameObject) Instantiate( Resources.Load( fname ) );
+		Object res = Resources.Load( fname );
+		GameObject par = ( res != null ) ? (GameObject) Instantiate( res ) : null;
 		if( mo_flg == false ){
 			vol = 0;
 		}

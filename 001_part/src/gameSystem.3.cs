@@ -382,20 +382,19 @@ public partial class gameSystem
                         {
                             this.snd_req_sub(app, KEY_DIR_10, 1);
                             // Select leaves the member selector for the group column only when
-                            // there is more than one group. Otherwise it goes into the list, with
-                            // the cursor clamped to the last row.
+                            // there is more than one group. Otherwise it goes into the list, if it
+                            // has entries, with the cursor clamped to the last row.
                             if (1 < (int) app.selMax)
                             {
                                 app.selSys = (sbyte) 0;
                             }
-                            else
+                            else if ((int) app.have_item_list_max > 0)
                             {
                                 app.selSys = (sbyte) 1;
                                 app.itemIdx = (sbyte) app.itemIdxSta;
                                 // This loop steps back two at a time to stay in the same column.
                                 // On an empty list it would run itemIdx negative, so it is reached
-                                // only after have_item_list_max has been checked or is known to be
-                                // positive.
+                                // only after have_item_list_max has been checked.
                                 while ((int) app.itemIdx >= (int) app.have_item_list_max)
                                     app.itemIdx -= (sbyte) 2;
                             }
