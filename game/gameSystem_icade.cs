@@ -52,7 +52,7 @@ public partial class gameSystem
             p.selNum = shared_data._selNum = num;
             if (snd != 0)
             {
-                snd_req_sub(p, 23, 1);
+                snd_req_sub(p, SE_CURSOR, 1);
             }
         }
     }
@@ -149,7 +149,7 @@ public partial class gameSystem
                             //ボタン入れ替え
                             gameLibWork.sys_save[other_idx] = (sbyte)btn;
                             gameLibWork.sys_save[save_idx] = (sbyte)icade_opt_chg_btn;
-                            snd_req_sub(p, 24, 1);
+                            snd_req_sub(p, SE_DECIDE, 1);
                             // The swap is saved at once and the joystick map is rebuilt so play
                             // uses the new binding.
                             data_idx_save(p, gameLibWork.sys_save, 0, 0, 256);

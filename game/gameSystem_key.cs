@@ -256,7 +256,7 @@ public partial class gameSystem
 				return 3;
 			app.menu_pos_spd_x = 1;
 		}
-		snd_req_sub(app, KEY_DIR_9, 1);
+		snd_req_sub(app, SE_CURSOR, 1);
 		app.menu_pos_add_x = 0;
 		return 1;
 	}
@@ -297,7 +297,7 @@ public partial class gameSystem
 			{
 				if (res - 1 != page)
 				{
-					snd_req_sub(app, KEY_DIR_10, 1);
+					snd_req_sub(app, SE_DECIDE, 1);
 					menu_flick_set(app, res - 1, page, 1, 0);
 				}
 				else
@@ -313,7 +313,7 @@ public partial class gameSystem
 		bool prev = (app.joyCnt & 0x80) != 0 || (app.joyTrg & _KEY_DIR_SC_UP) != 0;
 		if (!prev && (app.joyCnt & 0x40) == 0 && (app.joyTrg & _KEY_DIR_SC_DN) == 0)
 			return 0;
-		snd_req_sub(app, KEY_DIR_9, 1);
+		snd_req_sub(app, SE_CURSOR, 1);
 		if (prev ? page > 0 : page < page_max - 1)
 		{
 			app.menu_pos_add_x = 0;

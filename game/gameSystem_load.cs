@@ -57,7 +57,7 @@ public partial class gameSystem
 			{
 				if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
 				{
-					snd_req_sub(app, KEY_DIR_10, 1);
+					snd_req_sub(app, SE_DECIDE, 1);
 					if (save_item_str[app.menu_csr] != null)
 					{
 						app.menu_sel = app.menu_csr;
@@ -86,13 +86,13 @@ public partial class gameSystem
 				ret = 1;
 			else if ((app.joyCnt & 0xC0) != 0)
 			{
-				snd_req_sub(app, KEY_DIR_9, 1);
+				snd_req_sub(app, SE_CURSOR, 1);
 				app.selAsk = (app.selAsk + 1) & 1;
 			}
 
 			if (ret != 0)
 			{
-				snd_req_sub(app, KEY_DIR_10, 1);
+				snd_req_sub(app, SE_DECIDE, 1);
 				app.sys_menu_pha = KEY_DIR_7;
 				if (app.selAsk == 0)
 				{

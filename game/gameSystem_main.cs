@@ -11,13 +11,15 @@ public partial class gameSystem
 {
 	// キー番号（タッチキーの番号でもある）
 	const int KEY_DIR_1 = 15, KEY_DIR_2 = 16, KEY_DIR_3 = 17, KEY_DIR_4 = 18, KEY_DIR_5 = 19, KEY_DIR_6 = 20,
-		KEY_DIR_7 = 21, KEY_DIR_8 = 22, KEY_DIR_9 = 23, KEY_DIR_10 = 24, KEY_DIR_11 = 25, KEY_DIR_12 = 26,
+		KEY_DIR_7 = 21, KEY_DIR_8 = 22, KEY_DIR_11 = 25, KEY_DIR_12 = 26,
 		KEY_DIR_13 = 27, KEY_DIR_14 = 28, KEY_DIR_15 = 29, KEY_DIR_16 = 30, KEY_DIR_17 = 31, KEY_DIR_18 = 32,
 		KEY_DIR_19 = 33, KEY_DIR_22 = 36, KEY_DIR_24 = 38, KEY_DIR_26 = 40, KEY_DIR_28 = 42, KEY_DIR_29 = 43,
 		KEY_DIR_30 = 44, KEY_DIR_31 = 45;
 	const int KEY_DIR_SC_UP = 12, KEY_DIR_SC_DN = 13, KEY_DIR_MENU = 46, KEY_DIR_ASTER = 47, KEY_DIR_SHARP = 48,
 		KEY_DIR_ANA_ALL = 50, KEY_DIR_ANA_ALL2 = 51, KEY_DIR_ANA_ALL3 = 52, KEY_DIR_ANA_ALL4 = 53,
 		KEY_SENSOR_INIT = 54, KEY_DIR_ALL = 55, KEY_DIR_MAX = 56, USER_KEY_BUTTON_MAX = 64, SYS_KEY_BUTTON_ON = 256;
+	// 効果音（カーソル移動、決定）
+	const int SE_CURSOR = 23, SE_DECIDE = 24;
 	// 使用不可の状態ビット、キー画像の拡大率
 	const int SYS_KEY_BUTTON_MOVE_END = 0x0F, KEY_ALL_WORK_IDX = 120;
 	const long _KEY_DIR_6 = 1L << KEY_DIR_6, _KEY_DIR_SC_UP = 1L << KEY_DIR_SC_UP, _KEY_DIR_SC_DN = 1L << KEY_DIR_SC_DN,
@@ -95,7 +97,7 @@ public partial class gameSystem
 			app.diaTim++;
 			if ((app.joyTrg & (_KEY_DIR_SELECT | (1L << KEY_DIR_1))) != 0 || back)
 			{
-				snd_req_sub(app, KEY_DIR_10, 1);
+				snd_req_sub(app, SE_DECIDE, 1);
 				app.dialogFlg = 0;
 				app.sftKeyChg = 3;
 			}
@@ -174,7 +176,7 @@ public partial class gameSystem
 		app.selMnu = (sbyte)(main_menu_csr = app.selNum);
 		if (!chosen)
 			return;
-		snd_req_sub(app, KEY_DIR_10, 1);
+		snd_req_sub(app, SE_DECIDE, 1);
 		switch (main_menu_csr)
 		{
 			case 0: menu_narabi_init(app); break;
@@ -270,7 +272,7 @@ public partial class gameSystem
 			num = vert && app.selVec == 2 ? (num + app.selMax) % app.selMax : (num < 0 ? app.selMax - 1 : 0);
 		}
 		app.selNum = num;
-		snd_req_sub(app, KEY_DIR_9, 1);
+		snd_req_sub(app, SE_CURSOR, 1);
 		return app.selNum;
 	}
 

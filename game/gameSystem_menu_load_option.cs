@@ -406,7 +406,7 @@ public partial class gameSystem:MonoBehaviour
                                 // page only resets the touch state.
                                 if (page_window_touch_result - 1 != app.selOptSta / 4)
                                 {
-                                    snd_req_sub(app, KEY_DIR_10, (int)1);
+                                    snd_req_sub(app, SE_DECIDE, 1);
                                     menu_flick_set(app, page_window_touch_result - 1, app.selOptSta, 4, 0);
                                 }
                                 else
@@ -447,7 +447,7 @@ public partial class gameSystem:MonoBehaviour
                                         {
                                             voiceTravelFlg = (int)1;
                                             app.selOpt = ((int)((5 + i)));
-                                            snd_req_sub(app, KEY_DIR_9, (int)1);
+                                            snd_req_sub(app, SE_CURSOR, 1);
                                         }
                                         break;
                                     }
@@ -471,7 +471,7 @@ public partial class gameSystem:MonoBehaviour
                                     {
 
                                         app.selOpt = ((int)(trg_opt));
-                                        snd_req_sub(app, KEY_DIR_9, (int)1);
+                                        snd_req_sub(app, SE_CURSOR, 1);
                                     }
                                 }
                             }
@@ -514,7 +514,7 @@ public partial class gameSystem:MonoBehaviour
                             {
 
 
-                                snd_req_sub(app, KEY_DIR_10, (int)1);
+                                snd_req_sub(app, SE_DECIDE, 1);
                                 app.selEqu = ((int)(((((((int)(app.selEqu)) + 1)) & 1))));
 
                             }
@@ -625,7 +625,7 @@ public partial class gameSystem:MonoBehaviour
                                 if ((app.selOptSta > 0))
                                 {
 
-                                    snd_req_sub(app, KEY_DIR_9, (int)1);
+                                    snd_req_sub(app, SE_CURSOR, 1);
                                     app.menu_pos_add_x = ((int)(0));
                                     app.menu_pos_spd_x = ((int)(1));
 
@@ -633,7 +633,7 @@ public partial class gameSystem:MonoBehaviour
                                 else
                                 {
 
-                                    snd_req_sub(app, KEY_DIR_9, (int)1);
+                                    snd_req_sub(app, SE_CURSOR, 1);
                                     menu_flick_set(app, ((int)(dragStep / 4)), app.selOptSta, 4, 1);
                                 }
 
@@ -651,7 +651,7 @@ public partial class gameSystem:MonoBehaviour
                                 if ((app.selOptSta < dragStep))
                                 {
 
-                                    snd_req_sub(app, KEY_DIR_9, (int)1);
+                                    snd_req_sub(app, SE_CURSOR, 1);
                                     app.menu_pos_add_x = ((int)(0));
                                     app.menu_pos_spd_x = ((int)(-1));
 
@@ -659,7 +659,7 @@ public partial class gameSystem:MonoBehaviour
                                 else
                                 {
 
-                                    snd_req_sub(app, KEY_DIR_9, (int)1);
+                                    snd_req_sub(app, SE_CURSOR, 1);
                                     menu_flick_set(app, 0, app.selOptSta, 4, 1);
                                 }
 
@@ -729,7 +729,7 @@ public partial class gameSystem:MonoBehaviour
                                             if ((i == 1))
                                             {
 
-                                                snd_req_sub(app, KEY_DIR_9, (int)1);
+                                                snd_req_sub(app, SE_CURSOR, 1);
                                             }
                                             else if ((i == 2))
                                             {
@@ -761,7 +761,7 @@ public partial class gameSystem:MonoBehaviour
                                         if ((app.selOpt != 0) || ((app.btl_jump == 0) && (app.title_jump == 0)))
                                         {
 
-                                            snd_req_sub(app, KEY_DIR_10, (int)1);
+                                            snd_req_sub(app, SE_DECIDE, 1);
                                         }
 
 
@@ -916,7 +916,7 @@ public partial class gameSystem:MonoBehaviour
                             {
 
 
-                                snd_req_sub(app, KEY_DIR_10, (int)1);
+                                snd_req_sub(app, SE_DECIDE, 1);
                                 app.selSubMnu = ((int)(0));
 
 
@@ -989,7 +989,7 @@ public partial class gameSystem:MonoBehaviour
                             {
 
 
-                                snd_req_sub(app, KEY_DIR_9, (int)1);
+                                snd_req_sub(app, SE_CURSOR, 1);
                                 // Left or right flips the yes/no choice.
                                 app.selAsk = ((int)(((((((int)(app.selAsk)) + 1)) & 1))));
 
@@ -1003,7 +1003,7 @@ public partial class gameSystem:MonoBehaviour
                         {
 
 
-                            snd_req_sub(app, KEY_DIR_10, (int)1);
+                            snd_req_sub(app, SE_DECIDE, 1);
                             app.selSubMnu = ((int)(0));
                         }
 
@@ -1087,7 +1087,7 @@ public partial class gameSystem:MonoBehaviour
             {
 
 
-                snd_req_sub(app, KEY_DIR_10, (int)1);
+                snd_req_sub(app, SE_DECIDE, 1);
 
                 app.title_menu_end_flg = 1;
 
@@ -1098,7 +1098,7 @@ public partial class gameSystem:MonoBehaviour
             {
 
 
-                snd_req_sub(app, KEY_DIR_10, (int)1);
+                snd_req_sub(app, SE_DECIDE, 1);
 
                 app.selSubMnu = ((int)(0));
             }

@@ -115,9 +115,9 @@ public partial class gameSystem {
 							}
 						}
 						
-						setFont(0, KEY_DIR_4);
+						setFont(0, 18);
 						drawString_sub(app, msg, 480, 596, 9);
-						setFont(0, KEY_DIR_10);
+						setFont(0, 24);
 
 						t = icade_col_par_get(0);
 						// Highlight is a half-transparent colour whose brightness follows the
@@ -133,14 +133,14 @@ public partial class gameSystem {
 				// A history_count of 3 means every tier has been reached, so no next reward is
 				// shown.
 				if(history_count < 3) {
-					setFont(0, KEY_DIR_4);
+					setFont(0, 18);
 					if(japan) {
 						msg = string.Format("●次回報酬：{0}", item_nam_tbl[ trophy_housyuu_tbl[(rireki_dat+i)*3+history_count] ]);
 					} else {
 						msg = string.Format("●Next Prize: {0}", e_item_nam_tbl[ trophy_housyuu_tbl[(rireki_dat+i)*3+history_count] ]);
 					}
 					_drawString(msg, rireki_lst_max + 188 -72, y_add + 162 + i*86);
-					setFont(0, KEY_DIR_10);
+					setFont(0, 24);
 				}
 				// Each gauge row holds two header values followed by value pairs, so its goal
 				// count is (Length - 2) / 2, e.g. length 8 gives 3 goals.

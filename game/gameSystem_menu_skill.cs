@@ -35,7 +35,7 @@ public partial class gameSystem
                     int index = this.get_sc_key_idx((long) app.joyTrg & 1032192L);
                     if ((int) app.selGrp != index)
                     {
-                        this.snd_req_sub(app, KEY_DIR_9, 1);
+                        this.snd_req_sub(app, SE_CURSOR, 1);
                         app.selGrp = (sbyte) index;
                         // Changing group always resets the cursor and the page top to zero. The
                         // old index may lie past the end of the new, possibly shorter, list.
@@ -179,7 +179,7 @@ public partial class gameSystem
                     // itemIdxSta 8 gives 9-6+8 = 11.
                     work = this.get_sc_key_idx((long) app.joyTrg & 267386880L) - 6 + (int) app.itemIdxSta;
                     if ((int) app.itemIdx != work)
-                        this.snd_req_sub(app, KEY_DIR_9, 1);
+                        this.snd_req_sub(app, SE_CURSOR, 1);
                     else
                         keyMode = 1;
                     app.itemIdx = (sbyte) work;
@@ -193,7 +193,7 @@ public partial class gameSystem
                     work = this.get_sc_key_idx((long) app.joyTrg & 16911433728L) - 14;
                     if ((int) app.show_chr != work)
                     {
-                        this.snd_req_sub(app, KEY_DIR_9, 1);
+                        this.snd_req_sub(app, SE_CURSOR, 1);
                         app.show_chr = (sbyte) work;
                         keyMode = 2;
                         app.selSys = (sbyte) 1;
@@ -301,7 +301,7 @@ public partial class gameSystem
                         {
                             if (((long) app.joyTrg & _KEY_DIR_SELECT) != 0L)
                             {
-                                this.snd_req_sub(app, KEY_DIR_10, 1);
+                                this.snd_req_sub(app, SE_DECIDE, 1);
                                 app.selSys = (sbyte) 1;
                                 // On entering the list, the cursor is placed at the top of the
                                 // current page rather than where it was left.
@@ -309,7 +309,7 @@ public partial class gameSystem
                             }
                             else if (((long) app.joyTrg & 1L) != 0L)
                             {
-                                this.snd_req_sub(app, KEY_DIR_9, 1);
+                                this.snd_req_sub(app, SE_CURSOR, 1);
                                 app.selSys = (sbyte) 2;
                                 // Slots 0 to 2 and 3 to 5 form two rows. Moving to the member
                                 // selector also jumps to the slot 3 below, but only when
@@ -322,7 +322,7 @@ public partial class gameSystem
                             }
                             else if (((long) app.joyTrg & 8L) != 0L)
                             {
-                                this.snd_req_sub(app, KEY_DIR_9, 1);
+                                this.snd_req_sub(app, SE_CURSOR, 1);
                                 app.selSys = (sbyte) 1;
                                 app.itemIdx = (sbyte) app.itemIdxSta;
                             }
@@ -331,13 +331,13 @@ public partial class gameSystem
                         {
                             if (((long) app.joyTrg & _KEY_DIR_SELECT) != 0L)
                             {
-                                this.snd_req_sub(app, KEY_DIR_10, 1);
+                                this.snd_req_sub(app, SE_DECIDE, 1);
                                 app.selSys = (sbyte) 1;
                                 app.itemIdx = (sbyte) app.itemIdxSta;
                             }
                             else if (((long) app.joyTrg & 1L) != 0L)
                             {
-                                this.snd_req_sub(app, KEY_DIR_9, 1);
+                                this.snd_req_sub(app, SE_CURSOR, 1);
                                 app.selSys = (sbyte) 1;
                                 if ((int) app.item_show_mode == 6)
                                 {
@@ -358,7 +358,7 @@ public partial class gameSystem
                             }
                             else if (((long) app.joyTrg & 8L) != 0L)
                             {
-                                this.snd_req_sub(app, KEY_DIR_9, 1);
+                                this.snd_req_sub(app, SE_CURSOR, 1);
                                 app.selSys = (sbyte) 1;
                                 app.itemIdx = (sbyte) app.itemIdxSta;
                             }
@@ -366,7 +366,7 @@ public partial class gameSystem
                     }
                     else if (!app.battle_flg && ((long) app.joyTrg & 9L) != 0L)
                     {
-                        this.snd_req_sub(app, KEY_DIR_9, 1);
+                        this.snd_req_sub(app, SE_CURSOR, 1);
                         app.selSys = (sbyte) 2;
                     }
                 }
@@ -380,7 +380,7 @@ public partial class gameSystem
                         int leaderNum = this.leader_num_get(app);
                         if (((long) app.joyTrg & _KEY_DIR_SELECT) != 0L)
                         {
-                            this.snd_req_sub(app, KEY_DIR_10, 1);
+                            this.snd_req_sub(app, SE_DECIDE, 1);
                             // Select leaves the member selector for the group column only when
                             // there is more than one group. Otherwise it goes into the list, if it
                             // has entries, with the cursor clamped to the last row.
@@ -401,7 +401,7 @@ public partial class gameSystem
                         }
                         else if (((long) app.joyTrg & 128L) != 0L)
                         {
-                            this.snd_req_sub(app, KEY_DIR_9, 1);
+                            this.snd_req_sub(app, SE_CURSOR, 1);
                             // For example, with leaderNum 3 and show_chr 3: row 1, column 0, minus
                             // one gives -1, which wraps to 2. The result is slot 5.
                             group = (int) app.show_chr / leaderNum;
@@ -413,7 +413,7 @@ public partial class gameSystem
                         }
                         else if (((long) app.joyTrg & 64L) != 0L)
                         {
-                            this.snd_req_sub(app, KEY_DIR_9, 1);
+                            this.snd_req_sub(app, SE_CURSOR, 1);
                             group = (int) app.show_chr / leaderNum;
                             app.show_chr -= (sbyte) (group * leaderNum);
                             ++app.show_chr;
@@ -423,7 +423,7 @@ public partial class gameSystem
                         }
                         else if (((long) app.joyTrg & 1L) != 0L)
                         {
-                            this.snd_req_sub(app, KEY_DIR_9, 1);
+                            this.snd_req_sub(app, SE_CURSOR, 1);
                             if ((int) app.show_chr >= 3)
                             {
                                 app.show_chr -= (sbyte) 3;
@@ -444,7 +444,7 @@ public partial class gameSystem
                         }
                         else if (((long) app.joyTrg & 8L) != 0L)
                         {
-                            this.snd_req_sub(app, KEY_DIR_9, 1);
+                            this.snd_req_sub(app, SE_CURSOR, 1);
                             if ((int) app.show_chr < 3 && app.scr_hensu[1053 + (int) app.show_chr] != -1)
                             {
                                 app.show_chr += (sbyte) 3;
@@ -511,7 +511,7 @@ public partial class gameSystem
                                 // sound is played and no scroll starts.
                                 if (flick - 1 != (int) app.itemIdxSta / 8)
                                 {
-                                    this.snd_req_sub(app, KEY_DIR_10, 1);
+                                    this.snd_req_sub(app, SE_DECIDE, 1);
                                     this.menu_flick_set(app, flick - 1, (int) app.itemIdxSta, 8, 0);
                                 }
                                 else
@@ -541,7 +541,7 @@ public partial class gameSystem
                                         // judged against the point value in scr_hensu[410+chr].
                                         if (this.skill_use_chk(app, app.scr_hensu[1050 + (int) app.show_chr], (int) app.have_item_list[(int) app.itemIdx], app.scr_hensu[410 + app.scr_hensu[1050 + (int) app.show_chr]], 0) == 0)
                                         {
-                                            this.snd_req_sub(app, KEY_DIR_10, 1);
+                                            this.snd_req_sub(app, SE_DECIDE, 1);
                                             // Skills whose effect column 8 or 9 is 117, with
                                             // column 7 equal to 0, take the warp path. They are
                                             // allowed only while scr_hensu[257] is 0 and
@@ -659,7 +659,7 @@ public partial class gameSystem
                                                     usePoint = (int) app.btl_chr_bp_write[(int) app.btl_act_que_tbl[0]];
                                                 if ((app.bcombo_ply_flg || this.skill_use_chk(app, chrNo, app.skillIdxSta, usePoint, 1) == 0) && (app.scr_hensu[317] != 150 || app.skillIdxSta >= 142 && app.skillIdxSta < 147))
                                                 {
-                                                    this.snd_req_sub(app, KEY_DIR_10, 1);
+                                                    this.snd_req_sub(app, SE_DECIDE, 1);
                                                     app.btl_chr_flg[(int) app.btl_act_que_tbl[0]] |= (byte) 4;
                                                     app.btl_chr_skill[(int) app.btl_act_que_tbl[0]] = (short) app.skillIdxSta;
                                                     // The skill id is written to btl_chr_skill before
@@ -724,7 +724,7 @@ public partial class gameSystem
                                     {
                                         if (((long) app.joyCnt & 1L) != 0L)
                                         {
-                                            this.snd_req_sub(app, KEY_DIR_9, 1);
+                                            this.snd_req_sub(app, SE_CURSOR, 1);
                                             app.selSys = (sbyte) 0;
                                             if ((int) app.selMax <= 1)
                                             {
@@ -738,7 +738,7 @@ public partial class gameSystem
                                         }
                                         else if (((long) app.joyCnt & 8L) != 0L)
                                         {
-                                            this.snd_req_sub(app, KEY_DIR_9, 1);
+                                            this.snd_req_sub(app, SE_CURSOR, 1);
                                             if ((int) app.have_item_list_max > 0)
                                             {
                                                 app.selSys = (sbyte) 2;
@@ -760,7 +760,7 @@ public partial class gameSystem
                                     {
                                         if ((int) app.selMax <= 1)
                                         {
-                                            this.snd_req_sub(app, KEY_DIR_9, 1);
+                                            this.snd_req_sub(app, SE_CURSOR, 1);
                                             // With a single group in battle, the vertical keys
                                             // wrap within the column. itemIdx%2 keeps the column,
                                             // one key jumps to the bottom of it, and the cursor
@@ -777,7 +777,7 @@ public partial class gameSystem
                                         }
                                         else
                                         {
-                                            this.snd_req_sub(app, KEY_DIR_9, 1);
+                                            this.snd_req_sub(app, SE_CURSOR, 1);
                                             app.selSys = (sbyte) 0;
                                         }
                                     }
@@ -825,7 +825,7 @@ public partial class gameSystem
                     {
                         if (flick - 1 != (int) app.itemIdxSta / 8)
                         {
-                            this.snd_req_sub(app, KEY_DIR_10, 1);
+                            this.snd_req_sub(app, SE_DECIDE, 1);
                             this.menu_flick_set(app, flick - 1, (int) app.itemIdxSta, 8, 0);
                         }
                         else

@@ -125,7 +125,7 @@ public partial class gameSystem
 		if (app.selOptSta + pos == app.selOpt)
 			return;
 		app.selOpt = app.selOptSta + pos;
-		snd_req_sub(app, KEY_DIR_9, 1);
+		snd_req_sub(app, SE_CURSOR, 1);
 	}
 
 	/// <summary>A volume bar w wide at x, y: the frame, the part up to val of max, and the value.</summary>

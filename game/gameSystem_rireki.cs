@@ -55,7 +55,7 @@ public partial class gameSystem
 					res = trophy_housyuu_tbl[rec * 3 + got];
 					app.scr_hensu[4243 + rec]++;
 					app.scr_hensu[RIREKI_ITEM_IDX + res]++;
-					snd_req_sub(app, KEY_DIR_10, 1);
+					snd_req_sub(app, SE_DECIDE, 1);
 					if (japan) {
 						dialog(app, item_nam_tbl[res] + "を手に入れた！");
 					} else {
