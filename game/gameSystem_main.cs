@@ -58,7 +58,7 @@ public partial class gameSystem
 		skill_tbl_init();
 		rireki_tbl_init();
 		GameLib app = gameLibWork;
-		app.sys_save[2] = KEY_DIR_26;
+		app.sys_save[2] = 40;
 		app.sys_save[KEY_DIR_12] = 60;
 		app.sys_save[KEY_DIR_17] = 1;
 		app.sys_save[102] = 4;
@@ -204,7 +204,7 @@ public partial class gameSystem
 			if (i == main_menu_csr)
 			{
 				col = icade_col_par_get(0);
-				fillRectRGB(240, y, 480, 70, 255 * col / 100 & 0xff | (128 * col / 100 & 0xff) << 8 | (128 * col / 100 & 0xff) << KEY_DIR_2 | 0x7f000000, 0, 1);
+				fillRectRGB(240, y, 480, 70, 255 * col / 100 & 0xff | (128 * col / 100 & 0xff) << 8 | (128 * col / 100 & 0xff) << 16 | 0x7f000000, 0, 1);
 			}
 			window_draw(app, 240, y, 480, 70, i == main_menu_csr ? 0x4000 : 1, 1, col);
 			__setColor(app, i == main_menu_csr ? 0xffff00 : 0xffffff);

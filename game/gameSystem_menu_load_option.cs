@@ -1348,7 +1348,7 @@ public partial class gameSystem:MonoBehaviour
 
                                 fillRectRGB((int)(((work_x_add + 4))),
                                     (int)((base_y + (171 + (i * 102)) + work)), 948, 70,
-                                    (int)(((((255 * y_add) / 100) & 0xFF) | (((((128 * y_add) / 100) & 0xFF) << 8) | ((((128 * y_add) / 100) & 0xFF) << KEY_DIR_2))) | ((127) << 24))
+                                    (int)(((((255 * y_add) / 100) & 0xFF) | (((((128 * y_add) / 100) & 0xFF) << 8) | ((((128 * y_add) / 100) & 0xFF) << 16))) | ((127) << 24))
                                     , 0, 1);
 
                             }
@@ -1357,7 +1357,7 @@ public partial class gameSystem:MonoBehaviour
 
                                 fillRectRGB((int)(((work_x_add + 4))),
                                     (int)((base_y + (171 + (i * 102)) + work)), 948, 70,
-                                    (int)(((((255 * y_add) / 100) & 0xFF) | (((((128 * y_add) / 100) & 0xFF) << 8) | ((((128 * y_add) / 100) & 0xFF) << KEY_DIR_2))) | ((127) << 24))
+                                    (int)(((((255 * y_add) / 100) & 0xFF) | (((((128 * y_add) / 100) & 0xFF) << 8) | ((((128 * y_add) / 100) & 0xFF) << 16))) | ((127) << 24))
                                     , 0, 1);
                             }
                         }

@@ -122,7 +122,7 @@ public partial class gameSystem {
 						t = icade_col_par_get(0);
 						// Highlight is a half-transparent colour whose brightness follows the
 						// blink percentage t.
-						fillRectRGB(4, (102+app.selOpt*86), 952, 83, 255*t/100 & 0xff | (128*t/100 & 0xff) <<  8 | (128*t/100 & 0xff) <<  KEY_DIR_2 | 0x7f000000, 0, 1);
+						fillRectRGB(4, (102+app.selOpt*86), 952, 83, 255*t/100 & 0xff | (128*t/100 & 0xff) <<  8 | (128*t/100 & 0xff) <<  16 | 0x7f000000, 0, 1);
 					}
 				}
 				if(japan) {

@@ -131,9 +131,9 @@ public partial class gameSystem
 	/// <summary>A volume bar w wide at x, y: the frame, the part up to val of max, and the value.</summary>
 	void vol_gage_draw(GameLib app, int val, int max, int x, int y, int w)
 	{
-		fillRectRGB(x, y, w, KEY_DIR_28, 127 << 24 | 0x404040, 0, 1);
-		fillRectRGB(x, y, val * w / max, KEY_DIR_28, 255 << 24 | 0xff8080, 0, 1);
-		drawString_sub(app, val.ToString(), x + w + KEY_DIR_2, y + 8, 8);
+		fillRectRGB(x, y, w, 42, 127 << 24 | 0x404040, 0, 1);
+		fillRectRGB(x, y, val * w / max, 42, 255 << 24 | 0xff8080, 0, 1);
+		drawString_sub(app, val.ToString(), x + w + 16, y + 8, 8);
 	}
 
 	/// <summary>Applies the text speed setting sys_save[KEY_DIR_11].</summary>
