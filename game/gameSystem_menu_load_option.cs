@@ -13,7 +13,7 @@ public partial class gameSystem:MonoBehaviour
     /// </summary>
     void menu_load_draw(GameLib app)
     {
-        string[] strs_tmp = new string[(int)2];
+        string[] strs_tmp = new string[2];
         int i;
         int loop_cnt = 1;
         int base_x = 0, base_y = 0;
@@ -23,19 +23,19 @@ public partial class gameSystem:MonoBehaviour
 
         csrtmp = app.menu_csr;
 
-        window_draw(app, (int)6, 66, 948, 456, KEY_DIR_2, 0, 100);
+        window_draw(app, 6, 66, 948, 456, KEY_DIR_2, 0, 100);
 
         // A pending flick jump draws its target page with no slide offset. Otherwise the current
         // cursor is drawn shifted by the in-progress slide.
         if (app.menu_flick_jump_idx >= 0)
         {
-            page_window_draw(app, (int)(480), 83, KEY_DIR_14, KEY_DIR_22, (app.selEqu), (app.menu_flick_jump_idx),
-                (int)0, (int)(960), false);
+            page_window_draw(app, 480, 83, KEY_DIR_14, KEY_DIR_22, app.selEqu, app.menu_flick_jump_idx,
+                0, 960, false);
         }
         else
         {
-            page_window_draw(app, (int)(480), 83, KEY_DIR_14, KEY_DIR_22, (app.selEqu), (app.menu_csr),
-                app.menu_pos_add_x, (int)(960), false);
+            page_window_draw(app, 480, 83, KEY_DIR_14, KEY_DIR_22, app.selEqu, app.menu_csr,
+                app.menu_pos_add_x, 960, false);
         }
 
         // タッチドラッグ範囲
@@ -80,13 +80,13 @@ public partial class gameSystem:MonoBehaviour
             {
                 // csrtmp carries over from the previous pass, so the second pass steps one item
                 // from the current cursor. With cursor 3 and flip_dir -1, it draws item 2.
-                csrtmp = ((int)(csrtmp + (i * flip_dir)));
+                csrtmp = csrtmp + i * flip_dir;
             }
 
             // The neighbour is offset by a full 960 px screen width. With add_x 200 and flip_dir
             // -1, it sits at 480+200-960 = -280.
-            x = ((int)(x + ((960 * (i * flip_dir)))));
-            y = base_y + 106 - KEY_DIR_26;
+            x = x + 960 * i * flip_dir;
+            y = base_y + 106 - 40;
 
             save_item_draw(app, csrtmp, x, y, csrtmp);
         }
@@ -101,11 +101,11 @@ public partial class gameSystem:MonoBehaviour
         }
         // The arrow frame cycles through 4 values, advancing every 4 ticks of sysTim. The left
         // arrow counts down from 10 and the right counts up from 900.
-        draw_ptn_sub2(app, (0x109), (10 - ((app.sysTim / (int)4) % 4)), 288, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
+        draw_ptn_sub2(app, (0x109), 10 - app.sysTim / 4 % 4, 288, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
         // Each arrow's touch area matches its drawn position, so taps feed the same scroll keys as
         // the buttons.
         sys_key_req(KEY_DIR_SC_UP, 10, 290, KEY_DIR_ANA_ALL, 60, 1, 2);
-        draw_ptn_sub2(app, (0x10A), (900 + ((app.sysTim / (int)4) % 4)), 288, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0,
+        draw_ptn_sub2(app, (0x10A), 900 + app.sysTim / 4 % 4, 288, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0,
             0);
         sys_key_req(KEY_DIR_SC_DN, 895, 290, KEY_DIR_ANA_ALL, 60, 1, 2);
 
@@ -115,11 +115,11 @@ public partial class gameSystem:MonoBehaviour
             if ((japan == true))
             {
                 // The file number shown is one-based, so menu_sel 0 displays as file 1.
-                strs_tmp[0] = string.Format("データ．{0}をロードしますか？", (get_str_large_num(app, (int)(app.menu_sel + 1), (int)1)));
+                strs_tmp[0] = string.Format("データ．{0}をロードしますか？", get_str_large_num(app, app.menu_sel + 1, 1));
             }
             else
             {
-                strs_tmp[0] = string.Format("Load File {0}?", (get_str_large_num(app, (int)(app.menu_sel + 1), (int)1)));
+                strs_tmp[0] = string.Format("Load File {0}?", get_str_large_num(app, app.menu_sel + 1, 1));
             }
             // The data-loss warning appears only when loading from in-game (title_jump 0). From
             // the title screen there is nothing to lose, so the second line is empty.
@@ -140,21 +140,21 @@ public partial class gameSystem:MonoBehaviour
             }
             // Dims the whole 960x640 screen with half-alpha black behind the prompt. The value is
             // 127 << 24 with zero RGB.
-            fillRectRGB(0, 0, 960, 640, (int)(((((127) << 24) | ((((0) << 16) | (((0) << 8) | (0))))))), 0, 1);
+            fillRectRGB(0, 0, 960, 640, 127 << 24, 0, 1);
             if ((japan == true))
             {
 
 
                 // (selAsk + 1) & 1 flips 0 and 1, so the highlighted answer is the opposite index
                 // of selAsk.
-                sel_window_draw(app, (int)8, 205, strs_tmp, menu_sel_ans_str_tbl[(int)7], (int)2,
-                                (((app.selAsk + 1) & 1)), KEY_DIR_5, (int)1);
+                sel_window_draw(app, 8, 205, strs_tmp, menu_sel_ans_str_tbl[7], 2,
+                                (app.selAsk + 1) & 1, KEY_DIR_5, 1);
             }
             else
             {
                 {
-                    sel_window_draw(app, (int)8, 205, strs_tmp, e_menu_sel_ans_str_tbl[(int)7], (int)2,
-                                    (((app.selAsk + 1) & 1)), KEY_DIR_5, (int)1);
+                    sel_window_draw(app, 8, 205, strs_tmp, e_menu_sel_ans_str_tbl[7], 2,
+                                    (app.selAsk + 1) & 1, KEY_DIR_5, 1);
                 }
             }
         }
@@ -173,16 +173,16 @@ public partial class gameSystem:MonoBehaviour
         {
             // The selection fields are restored from the bk_ copies before sel_ctrl_sub_init runs,
             // so the parent menu resumes where it was.
-            app.selNum = (int)app.bk_selNum;
-            app.selVec = (int)app.bk_selVec;
-            app.selMax = (int)app.bk_selMax;
-            app.selXlen = (int)app.bk_selXlen;
-            app.selLoopMode = (int)app.bk_selLoopMode;
+            app.selNum = app.bk_selNum;
+            app.selVec = app.bk_selVec;
+            app.selMax = app.bk_selMax;
+            app.selXlen = app.bk_selXlen;
+            app.selLoopMode = app.bk_selLoopMode;
 
-            sel_ctrl_sub_init(app, (int)2, app.selSys, (int)8, (int)4, (int)1);
+            sel_ctrl_sub_init(app, 2, app.selSys, 8, 4, 1);
             app.title_jump = 0;
-            app.sub_cock_draw_cancel_flg = (int)0;
-            app.selMnu = (int)7;
+            app.sub_cock_draw_cancel_flg = 0;
+            app.selMnu = 7;
             kill_menu();
         }
         else if (app.sys_menu_pha == KEY_DIR_8)
@@ -206,21 +206,21 @@ public partial class gameSystem:MonoBehaviour
         }
         // Every entry is marked visible here, so the compaction below currently copies the whole
         // list unchanged.
-        for (tmp = ((int)(0)); (tmp < ((int)(tbl.Length))); tmp++)
+        for (tmp = 0; tmp < tbl.Length; tmp++)
         {
-            opt_num = ((int)(tbl[(int)(tmp)]));
-            statOptNarabi[(int)(tmp)] = (true);
+            opt_num = tbl[tmp];
+            statOptNarabi[tmp] = true;
         }
 
-        cntOptNarabiTbl = ((byte)(0));
+        cntOptNarabiTbl = 0;
         // Copies only visible entries, so cntOptNarabiTbl ends up as the number of shown rows.
-        for (tmp = ((int)(0)); (tmp < ((int)(tbl.Length))); tmp++)
+        for (tmp = 0; tmp < tbl.Length; tmp++)
         {
 
-            if ((statOptNarabi[(int)(tmp)]))
+            if (statOptNarabi[tmp])
             {
-                optNarabiTbl[(int)(cntOptNarabiTbl)] = ((SByte)(tbl[(int)(tmp)]));
-                cntOptNarabiTbl = ((byte)(((((int)(cntOptNarabiTbl)) + 1))));
+                optNarabiTbl[cntOptNarabiTbl] = tbl[tmp];
+                cntOptNarabiTbl++;
 
             }
 
@@ -229,9 +229,9 @@ public partial class gameSystem:MonoBehaviour
 
         // Unused trailing slots are filled with the KEY_DIR_19 marker. The page code uses it to
         // drop rows.
-        for (tmp = ((int)(cntOptNarabiTbl)); (tmp < ((int)(tbl.Length))); tmp++)
+        for (tmp = cntOptNarabiTbl; tmp < tbl.Length; tmp++)
         {
-            optNarabiTbl[(int)(tmp)] = ((SByte)(KEY_DIR_19));
+            optNarabiTbl[tmp] = KEY_DIR_19;
         }
 
     }
@@ -241,7 +241,7 @@ public partial class gameSystem:MonoBehaviour
     /// </summary>
     int getOptMax()
     {
-        return (int)(cntOptNarabiTbl);
+        return cntOptNarabiTbl;
     }
 
     /// <summary>
@@ -252,22 +252,22 @@ public partial class gameSystem:MonoBehaviour
     {
         makeOptNarabiTbl();
 
-        sel_ctrl_init(app, (int)0, 0, getOptMax());
+        sel_ctrl_init(app, 0, 0, getOptMax());
         app.selOptSta = 0;
         app.selOpt = 0;
         app.sftKeyChg = 3;
         app.sftKeyChg2 = 0;
-        app.selGrp = (int)4;
+        app.selGrp = 4;
         app.selSubMnu = 0;
         app.genCnt = 0;
-        app.selEqu = (int)0;
+        app.selEqu = 0;
 
         //フェード中のBGM保存
-        app.bk_bgm = (int)shared_data.bgm_no;
+        app.bk_bgm = shared_data.bgm_no;
 
         for (int i = 0; (i < 2); i++)
         {
-            app.opt_sound_chg_flg[(int)(i)] = ((byte)(0));
+            app.opt_sound_chg_flg[i] = 0;
         }
 
         // From in-game, the options run as a pushed menu with its own control, draw and return
