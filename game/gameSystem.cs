@@ -232,7 +232,7 @@ public partial class gameSystem
 				// The panel is right-anchored: x = 960-184*tw/100-11. With tw = 150 that is
 				// 960-276-11 = 673.
 				draw_ptn_sub( app , 10 , 960-184*tw/100-11 , 176 , tw , 165 , 0 );
-				draw_ptn( app , btl_cmd_bup_tbl[(int)app.scr_hensu[1050+app.btl_chr_area[app.main_koudou_data[0,0]]]] , 863 , 176 );
+				draw_ptn( app , btl_cmd_bup_tbl[app.scr_hensu[1050+app.btl_chr_area[app.main_koudou_data[0,0]]]] , 863 , 176 );
 				if( t != app.main_koudou_data[0,3] )
 					__setColor( app , 0xffff00 );
 				else
@@ -492,9 +492,9 @@ public partial class gameSystem
 						for( i=0; i<2; i++ )
 						{
 							if( japan )
-								drawString_sub( app , skl_setumei_chk( app , chr_id , skill_setumei_tbl[(int)t*2+i] , t) ,  480 , 111+i*KEY_DIR_18 , 9 );
+								drawString_sub( app , skl_setumei_chk( app , chr_id , skill_setumei_tbl[t*2+i] , t) ,  480 , 111+i*KEY_DIR_18 , 9 );
 							else
-								drawString_sub( app , skl_setumei_chk( app , chr_id , e_skill_setumei_tbl[(int)t*2+i] , t) ,  480 , 111+i*KEY_DIR_18 , 9 );
+								drawString_sub( app , skl_setumei_chk( app , chr_id , e_skill_setumei_tbl[t*2+i] , t) ,  480 , 111+i*KEY_DIR_18 , 9 );
 						}
 					}
 				}
